@@ -2,7 +2,8 @@ namespace SignalIslandCommon
 {
     using System;
     using System.Diagnostics.CodeAnalysis;
-    using Microsoft.Practices.Unity;
+    using Unity;
+    using Unity.Lifetime;
 
     public static class IoC
     {

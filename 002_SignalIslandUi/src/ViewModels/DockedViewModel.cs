@@ -61,6 +61,19 @@ namespace SignalIslandUi.ViewModels
             this.manager.ViewChanged += new ViewChangedDelegate(this.OnViewChanged);
         }
 
+        public override void Resume()
+        {
+            // Detached first, so resuming twice does not attach the handler twice.
+            this.TrySuspend();
+            this.OnViewChanged(null, this.manager.CurrentView);
+            this.manager.ViewChanged += new ViewChangedDelegate(this.OnViewChanged);
+        }
+
+        public override void Suspend()
+        {
+            this.manager.ViewChanged -= new ViewChangedDelegate(this.OnViewChanged);
+        }
+
         [SuppressMessage("Microsoft.Portability", "CA1903")]
         private void OnViewChanged(IView oldView, IView newView)
         {

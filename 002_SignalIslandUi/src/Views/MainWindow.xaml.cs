@@ -16,7 +16,6 @@ using SignalIslandUi.Views.ErrorViews;
 using InteropBitmap = System.Drawing.Bitmap;
 using Point = System.Windows.Point;
 using SignalIslandUi.Utilities;
-using Microsoft.WindowsAPICodePack.Shell;
 using Microsoft.WindowsAPICodePack.Taskbar;
 using System.IO;
 using System.Windows.Media.Imaging;
@@ -341,7 +340,7 @@ namespace SignalIslandUi.Views
 
             switch ((uint)msg)
             {
-                case (int)NativeMethodsInvoker.WindowMessages.WM_SYSCOMMAND:
+                case (int)WindowMessages.WM_SYSCOMMAND:
                     if (wParam.ToInt32() == (int)SC_MINIMIZE)
                     {
                         this.Minimize();

@@ -1,0 +1,14 @@
+namespace SignalIslandUi
+{
+    /// <summary>
+    /// The main window's sizes; each has its dimensions stored under "{name}WindowDimensions".
+    /// </summary>
+    public enum WindowSize
+    {
+        Small,
+
+        Medium,
+
+        Large,
+    }
+}
