@@ -452,7 +452,7 @@ namespace SignalIslandUi.ViewModels
 			if (this.prefManager.TryRead("CurrentWindowDimensions", out converter))
 			{
 				// A malformed or single-part value, such as "400", falls back to the defaults
-				// below. Note the order: height 378, width 400.
+				// below.
 				try
 				{
 					// Convert our stored string into range-able numbers
@@ -466,8 +466,8 @@ namespace SignalIslandUi.ViewModels
 				catch
 				{
 					// Stored dimensions did not convert properly on load, so load default values
-					this.MainWindowHeight = 378;
-					this.MainWindowWidth = 400;
+					this.MainWindowWidth = 378;
+					this.MainWindowHeight = 400;
 				}
 			}
 

@@ -203,6 +203,11 @@ namespace SignalIslandUi.Views
             //Topmost
             this.Topmost = viewModel.IsAlwaysOnTopEnabled;
 
+            //Stored position and size.
+            this.Left = viewModel.MainWindowLeft;
+            this.Top = viewModel.MainWindowTop;
+            UpdateWindowSize();
+
 
             //Load views
             LoadViews(viewModel.FloatingViewCollection);
@@ -373,7 +378,7 @@ namespace SignalIslandUi.Views
         void ResizeWindow_Click(object sender, RoutedEventArgs e)
         {
             MenuItem item = sender as MenuItem;
-            string windowSize = Convert.ToString(item.Tag, System.Globalization.CultureInfo.CurrentCulture);
+            string windowSize = WindowSizePreferences.DimensionsName((WindowSize)item.Tag);
 
             //Set the view model's property.
             viewModel.SetWindowSize(windowSize);
@@ -475,6 +480,7 @@ namespace SignalIslandUi.Views
 
         private void cpuBadgeButton_Click(object sender, RoutedEventArgs e)
         {
+            System.Diagnostics.Process.Start(viewModel.ProcessorFamilyUrl);
         }
 
         void leftNavigationButton_Click(object sender, RoutedEventArgs e)
