@@ -30,7 +30,7 @@ namespace SignalIslandUi.Utilities
     /// </summary>
     internal const int DwmwaExcludedFromPeek = 12;
 
-    [DllImport("kernel32.dll", SetLastError = true, CharSet = CharSet.Unicode)]
+    [DllImport("kernel32.dll", CharSet = CharSet.Unicode)]
     internal static extern IntPtr CreateWaitableTimerEx(
       IntPtr lpTimerAttributes,
       string lpTimerName,

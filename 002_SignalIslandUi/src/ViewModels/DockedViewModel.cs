@@ -65,8 +65,7 @@ namespace SignalIslandUi.ViewModels
         {
             // Detached first, so resuming twice does not attach the handler twice.
             this.TrySuspend();
-            this.OnViewChanged(null, this.manager.CurrentView);
-            this.manager.ViewChanged += new ViewChangedDelegate(this.OnViewChanged);
+            this.InitializeViewModel();
         }
 
         public override void Suspend()
