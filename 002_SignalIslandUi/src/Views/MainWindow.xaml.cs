@@ -322,7 +322,14 @@ namespace SignalIslandUi.Views
 
         void Window_Closed(object sender, EventArgs e)
         {
-            IoC.Resolve<IAppModel>().StopData();
+            try
+            {
+                IoC.Resolve<IAppModel>().StopData();
+            }
+            catch (Exception ex)
+            {
+                Logging.LogException(ex, "MainWindow::Window_Closed");
+            }
             this.Commit();
         }
 
