@@ -64,7 +64,7 @@ namespace SignalIslandUi.ViewModels
         public override void Resume()
         {
             // Detached first, so resuming twice does not attach the handler twice.
-            this.TrySuspend();
+            this.Suspend();
             this.InitializeViewModel();
         }
 
