@@ -37,6 +37,10 @@ namespace SignalIslandTests
 
                 Assert.Equal("core 0", reading.Name);
                 Assert.Equal(3400, reading.Frequency);
+
+                // Nothing to serialise fails and leaves the file as it was.
+                Assert.False(StringHelpers.SerializeToFile(path, null));
+                Assert.Equal("core 0", ((Reading)StringHelpers.DeserializeFile(path, typeof(Reading))).Name);
             }
             finally
             {

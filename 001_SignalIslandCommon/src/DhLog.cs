@@ -23,13 +23,14 @@ namespace SignalIslandCommon
 
             try
             {
-                // If construction throws, logger stays null and every later LogString returns
-                // without logging.
+                // If construction or Init throws, logger is left null and every later LogString
+                // returns without logging.
                 logger = new DHLogClass();
                 logger.Init(loggingGuid);
             }
             catch (COMException ex)
             {
+                logger = null;
                 Trace.WriteLine("Starting the DHLog thread failed. Logging is NOT enabled. Make sure that you have install the DHLogger.");
                 Trace.WriteLine("A ComException was thrown while attempting to initialize logging.");
                 Trace.WriteLine("ExceptionMessage: {0}", ex.Message);

@@ -47,13 +47,18 @@ namespace SignalIslandCommon
 
         /// <summary>
         /// An existing file is overwritten. Returns false after logging any exception together with
-        /// the path.
+        /// the path; when nothing could be serialised, the file is left as it was.
         /// </summary>
         public static bool SerializeToFile(string filePath, object itemToSerialize)
         {
             try
             {
                 string xml = SerializeToXml(itemToSerialize);
+                if (xml.Length == 0)
+                {
+                    Logging.LogError("Nothing serialized to filepath: " + filePath);
+                    return false;
+                }
 
                 using (StreamWriter sw = File.CreateText(filePath))
                 {
