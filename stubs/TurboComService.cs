@@ -17,11 +17,6 @@ namespace SignalIslandUi.Models
 
         private readonly HashSet<uint> openSessions = new HashSet<uint>();
 
-        public void GetProcessorInfo(out ulong processorIdOut, out double orgBaseFreq, out double curBaseFreq, out uint maxNumBins, out double sizeOfBin, out uint numCores, out ushort supportsTurboBoost, out ushort turboBoostEnabled)
-        {
-            throw new NotSupportedException();
-        }
-
         public void GetProcessorInfo(out uint processorIdOut, out double orgBaseFreq, out double curBaseFreq, out uint maxNumBins, out double sizeOfBin, out uint numCores, out ushort supportsTurboBoost, out ushort turboBoostEnabled)
         {
             throw new NotSupportedException();

@@ -275,6 +275,12 @@ namespace SignalIslandUi.Controls
 
       Action visibilityAction = delegate()
       {
+        // A call queued before the DataContext was cleared finds no view model and does nothing.
+        if (viewModel == null)
+        {
+          return;
+        }
+
         this.NonTurboBar.Visibility =
           viewModel.IsSpeedStepDisplayEnabled ?
           Visibility.Visible :
@@ -331,6 +337,12 @@ namespace SignalIslandUi.Controls
         (Action)
         (delegate()
       {
+        // As in ResetView, a call queued before the DataContext was cleared does nothing.
+        if (this.viewModel == null)
+        {
+          return;
+        }
+
         // Create our storyboard if it hasn't been created yet. Otherwise, just animate to our
         // new value.
         DoubleAnimation animationTarget;

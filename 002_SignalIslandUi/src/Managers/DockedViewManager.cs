@@ -107,6 +107,12 @@ namespace SignalIslandUi.Managers
       if (!Views.Contains(view))
       {
         AddView(view);
+
+        // AddView has already made a first view current.
+        if (Views.Count == 1)
+        {
+          return;
+        }
       }
 
       IView oldView = CurrentView;
@@ -230,8 +236,9 @@ namespace SignalIslandUi.Managers
 
       if (isFirstView)
       {
-        // SetView finds the view already in the list, so it does not call AddView again.
-        SetView(view);
+        // The list was empty, so the view is already current: it is announced and activated once.
+        UpdateCurrentViewState(view);
+        NotifyViewChanged(null, view);
         view.Activate();
       }
       else

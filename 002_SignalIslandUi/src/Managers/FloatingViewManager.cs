@@ -86,12 +86,14 @@ namespace SignalIslandUi.Managers
       var assemblyName = viewData.Length <= 1 ? executingAssembly.FullName : viewData[1];
       try
       {
-        // A view that fails to load or cast is skipped so the rest still load.
+        // A view that fails to load or cast is logged and skipped so the rest still load.
         var newView = (IView)AppDomain.CurrentDomain.CreateInstanceAndUnwrap(assemblyName, viewTypeName);
         AddView(newView);
       }
-      catch
-      { }
+      catch (Exception ex)
+      {
+        Logging.LogException(ex, "FloatingViewManager::LoadView");
+      }
     }
     public void AddView(IView view)
     {

@@ -101,6 +101,7 @@ namespace SignalIslandUi.Managers
 				else
 				{
 					// Then try to read the default preferences
+					x86PreferenceKey.Close();
 					x86PreferenceKey = Registry.LocalMachine.CreateSubKey(
 						PreferenceManager.PREFERENCE_REGISTRY_SUBKEY, RegistryKeyPermissionCheck.ReadSubTree);
 
@@ -168,11 +169,12 @@ namespace SignalIslandUi.Managers
 		/// <param name="prefName">The preferences to remove</param>
 		public void DeleteKey(string prefName)
 		{
-			RegistryKey x86PreferenceKey = Registry.CurrentUser.CreateSubKey(
-				PreferenceManager.PREFERENCE_REGISTRY_SUBKEY, RegistryKeyPermissionCheck.Default);
-
-			// Throws if the value does not exist. TryDeleteKey catches that.
-			x86PreferenceKey.DeleteValue(prefName, true);
+			using (RegistryKey x86PreferenceKey = Registry.CurrentUser.CreateSubKey(
+				PreferenceManager.PREFERENCE_REGISTRY_SUBKEY, RegistryKeyPermissionCheck.Default))
+			{
+				// Throws if the value does not exist. TryDeleteKey catches that.
+				x86PreferenceKey.DeleteValue(prefName, true);
+			}
 		}
 
 		/// <summary>

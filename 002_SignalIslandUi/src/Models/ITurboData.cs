@@ -12,7 +12,7 @@ namespace SignalIslandUi.Models
     interface ITurboData
     {
         void GetProcessorInfo(
-                                out ulong processorIdOut,
+                                out uint processorIdOut,
                                 out double orgBaseFreq,
                                 out double curBaseFreq,
                                 out uint maxNumBins,

@@ -115,9 +115,9 @@ namespace SignalIslandUi.Utilities
     {
       WaitHandle[] handles = new WaitHandle[2];
       handles[0] = new EventWaitHandle();
-      // The SafeWaitHandle is created with ownsHandle true, so it also claims the raw timer handle
-      // that Dispose closes with CloseHandle.
-      handles[0].SafeWaitHandle = new SafeWaitHandle(this._hTimer, true);
+      // The SafeWaitHandle does not own the raw timer handle: Dispose alone closes it with
+      // CloseHandle.
+      handles[0].SafeWaitHandle = new SafeWaitHandle(this._hTimer, false);
       handles[1] = _terminationEvent;
 
       while (true)
@@ -157,13 +157,14 @@ namespace SignalIslandUi.Utilities
           this._waiterThread.Join();
         }
 
-        // Cleanup all memory..
-        NativeMethods.CloseHandle(this._hTimer);
-        this._hTimer = IntPtr.Zero;
-
-        this._terminationEvent.Close();
         this._waiterThread = null;
       }
+
+      // Cleanup all memory, also when the timer was never started.
+      NativeMethods.CloseHandle(this._hTimer);
+      this._hTimer = IntPtr.Zero;
+
+      this._terminationEvent.Close();
     }
   }
 }

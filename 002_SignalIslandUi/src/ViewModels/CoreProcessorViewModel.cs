@@ -117,6 +117,8 @@ namespace SignalIslandUi.ViewModels
                               x => x.CurrentFrequencyString);
       }
       IsSpeedStepActive = appModel.TurboData.IsSpeedStepActive && isSpeedStepDisplayEnabled;
+      // At or above the rated frequency counts as turbo, as in the package view model.
+      IsTurboBoostActive = CurrentFrequency >= baseFrequency;
       IsEnergySaverActive = appModel.TurboData.IsEnergySaverActive && isSpeedStepDisplayEnabled;
       NotifyPropertyChanged(x => x.IsSpeedStepActive,
                             x => x.IsTurboBoostActive,

@@ -325,12 +325,10 @@ namespace SignalIslandUi.ViewModels
 				// Parse the string for machine readable pair
 				string[] dimensions = value.Split(',');
 
-				// Stored values are parsed with the current culture, but LoadPreferences parses
-				// them with the invariant culture. In a culture that uses a comma as the decimal
-				// separator, a "w,h" pair with decimals would split differently. A value with
-				// fewer than two parts throws here, because this code has no try/catch.
-				double width = Convert.ToDouble(dimensions[0], CultureInfo.CurrentCulture);
-				double height = Convert.ToDouble(dimensions[1], CultureInfo.CurrentCulture);
+				// Stored values are parsed with the invariant culture, as LoadPreferences does. A
+				// value with fewer than two parts throws here, because this code has no try/catch.
+				double width = Convert.ToDouble(dimensions[0], CultureInfo.InvariantCulture);
+				double height = Convert.ToDouble(dimensions[1], CultureInfo.InvariantCulture);
 
 				// Negative sizes are clamped to 0 so the window is never given a negative size.
 				this.MainWindowWidth = Math.Max(0, width);
@@ -697,6 +695,10 @@ namespace SignalIslandUi.ViewModels
 			{
 				case "i3Processor|platformNehalem":
 					cpuBadgeFile = "../Graphics/i3.png";
+					break;
+				case "i3Processor|platformSandyBridge":
+				case "i3Processor|platformIvyBridge":
+					cpuBadgeFile = "../Graphics/i3-snb.png";
 					break;
 				case "i5Processor|platformNehalem":
 					cpuBadgeFile = "../Graphics/i5.png";

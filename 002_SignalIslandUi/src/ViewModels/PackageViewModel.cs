@@ -116,9 +116,9 @@ namespace SignalIslandUi.ViewModels
       // counts.
       var isTurbo = appModel.ProcessorInfo.SoldAsFrquency <= processorManager.CurrentFrequency;
       var cpuFrequency = processorManager.CurrentFrequency;
-      // The compare uses the raw model flag but stores it masked by the display setting, so with
-      // the display off it keeps re-notifying each update while the model flag is true.
-      if (IsProcessorSpeedStepActive != appModel.TurboData.IsSpeedStepActive)
+      // The compare and the stored flag are both masked by the display setting, so turning the
+      // display off clears a flag that was shown.
+      if (IsProcessorSpeedStepActive != (appModel.TurboData.IsSpeedStepActive && isSpeedStepDisplayEnabled))
       {
         IsProcessorSpeedStepActive = appModel.TurboData.IsSpeedStepActive && isSpeedStepDisplayEnabled;
         NotifyPropertyChanged(x => x.IsProcessorSpeedStepActive);
@@ -136,7 +136,7 @@ namespace SignalIslandUi.ViewModels
         NotifyPropertyChanged(x => x.CurrentProcessorFrequency);
       }
 
-      if (IsEnergySaverActive != appModel.TurboData.IsEnergySaverActive)
+      if (IsEnergySaverActive != (appModel.TurboData.IsEnergySaverActive && isSpeedStepDisplayEnabled))
       {
         IsEnergySaverActive = appModel.TurboData.IsEnergySaverActive && isSpeedStepDisplayEnabled;
         NotifyPropertyChanged(x => x.IsEnergySaverActive);
@@ -149,7 +149,7 @@ namespace SignalIslandUi.ViewModels
       // both flags.
       var isTurbo = graphicsManager.BaseFrequency <= graphicsManager.CurrentFrequency;
       var graphicsFrequency = graphicsManager.CurrentFrequency;
-      if (IsGraphicsSpeedStepActive != isTurbo)
+      if (IsGraphicsSpeedStepActive != (isTurbo && isSpeedStepDisplayEnabled))
       {
         IsGraphicsSpeedStepActive = isTurbo && isSpeedStepDisplayEnabled;
         NotifyPropertyChanged(x => x.IsGraphicsSpeedStepActive);

@@ -251,7 +251,7 @@ namespace SignalIslandUi.ViewModels
 
         private void UpdateSpeedStep()
         {
-            if (IsEnergySaverActive != appModel.TurboData.IsEnergySaverActive)
+            if (IsEnergySaverActive != (IsSpeedStepDisplayEnabled && appModel.TurboData.IsEnergySaverActive))
             {
                 // Energy-saver state is shown only while the SpeedStep display is enabled;
                 // otherwise it is held false.

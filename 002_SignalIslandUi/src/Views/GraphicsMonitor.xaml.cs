@@ -66,7 +66,8 @@ namespace SignalIslandUi.Views
 
     void ResetView()
     {
-      var threadControlViewModel = viewModel.GraphicsThreadViewModel;
+      // A redraw queued before the DataContext was cleared finds no view model and does nothing.
+      var threadControlViewModel = viewModel == null ? null : viewModel.GraphicsThreadViewModel;
       // A zero maximum would divide by zero, so the opacity is then left unchanged.
       if (threadControlViewModel != null
         && threadControlViewModel.FrequencyManager.MaximumFrequency != 0)

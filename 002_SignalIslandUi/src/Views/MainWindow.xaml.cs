@@ -169,6 +169,7 @@ namespace SignalIslandUi.Views
                     tbIconEncoder.Save(outStream);
                     InteropBitmap bitmap = new InteropBitmap(outStream);
                     InteropIcon icon = InteropIcon.FromHandle(bitmap.GetHicon());
+                    bitmap.Dispose();
                     this.Dispatcher.BeginInvoke(new Action(() =>
                     {
                         try
@@ -178,6 +179,11 @@ namespace SignalIslandUi.Views
                         catch (Exception e)
                         {
                             Logging.LogException(e, "Error while trying to set overlay icon.");
+                        }
+                        finally
+                        {
+                            // The taskbar keeps its own copy, so the handle GetHicon made is freed here.
+                            NativeMethods.DestroyIcon(icon.Handle);
                         }
                     }), System.Windows.Threading.DispatcherPriority.Normal);
                 }
@@ -347,7 +353,7 @@ namespace SignalIslandUi.Views
 
 #if DEBUG
             //Log all messages to handle/
-            System.Diagnostics.Debug.WriteLine(String.Format(System.Globalization.CultureInfo.InvariantCulture, "[{0}], wParam = 0x{1:X8}, lParam = 0x{2:X8}", msg, wParam.ToInt32(), lParam.ToInt32()));
+            System.Diagnostics.Debug.WriteLine(String.Format(System.Globalization.CultureInfo.InvariantCulture, "[{0}], wParam = 0x{1:X8}, lParam = 0x{2:X8}", msg, wParam.ToInt64(), lParam.ToInt64()));
 #endif
 
             switch ((uint)msg)

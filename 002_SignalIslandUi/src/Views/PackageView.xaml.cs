@@ -49,8 +49,9 @@ namespace SignalIslandUi.Views
             switch (e.PropertyName)
             {
                 case "IsProcessorTurboActive":
+                case "IsEnergySaverActive":
                     // Queued on the Dispatcher so visibility changes run on the UI thread,
-                    // whichever thread raised the event. Only this property triggers a reset.
+                    // whichever thread raised the event. Only these properties trigger a reset.
                     Dispatcher.BeginInvoke(new Action(() => ResetFrequencyVisibility()),
                                            DispatcherPriority.Normal);
                     break;
