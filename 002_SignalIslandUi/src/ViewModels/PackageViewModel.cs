@@ -116,11 +116,13 @@ namespace SignalIslandUi.ViewModels
       // counts.
       var isTurbo = appModel.ProcessorInfo.SoldAsFrquency <= processorManager.CurrentFrequency;
       var cpuFrequency = processorManager.CurrentFrequency;
-      // The compare and the stored flag are both masked by the display setting, so turning the
-      // display off clears a flag that was shown.
-      if (IsProcessorSpeedStepActive != (appModel.TurboData.IsSpeedStepActive && isSpeedStepDisplayEnabled))
+      // The flags are masked by the display setting before the compare, so turning the display
+      // off clears a flag that was shown.
+      var isSpeedStep = appModel.TurboData.IsSpeedStepActive && isSpeedStepDisplayEnabled;
+      var isEnergySaver = appModel.TurboData.IsEnergySaverActive && isSpeedStepDisplayEnabled;
+      if (IsProcessorSpeedStepActive != isSpeedStep)
       {
-        IsProcessorSpeedStepActive = appModel.TurboData.IsSpeedStepActive && isSpeedStepDisplayEnabled;
+        IsProcessorSpeedStepActive = isSpeedStep;
         NotifyPropertyChanged(x => x.IsProcessorSpeedStepActive);
       }
 
@@ -136,9 +138,9 @@ namespace SignalIslandUi.ViewModels
         NotifyPropertyChanged(x => x.CurrentProcessorFrequency);
       }
 
-      if (IsEnergySaverActive != (appModel.TurboData.IsEnergySaverActive && isSpeedStepDisplayEnabled))
+      if (IsEnergySaverActive != isEnergySaver)
       {
-        IsEnergySaverActive = appModel.TurboData.IsEnergySaverActive && isSpeedStepDisplayEnabled;
+        IsEnergySaverActive = isEnergySaver;
         NotifyPropertyChanged(x => x.IsEnergySaverActive);
       }
     }
@@ -149,9 +151,10 @@ namespace SignalIslandUi.ViewModels
       // both flags.
       var isTurbo = graphicsManager.BaseFrequency <= graphicsManager.CurrentFrequency;
       var graphicsFrequency = graphicsManager.CurrentFrequency;
-      if (IsGraphicsSpeedStepActive != (isTurbo && isSpeedStepDisplayEnabled))
+      var isSpeedStep = isTurbo && isSpeedStepDisplayEnabled;
+      if (IsGraphicsSpeedStepActive != isSpeedStep)
       {
-        IsGraphicsSpeedStepActive = isTurbo && isSpeedStepDisplayEnabled;
+        IsGraphicsSpeedStepActive = isSpeedStep;
         NotifyPropertyChanged(x => x.IsGraphicsSpeedStepActive);
       }
 

@@ -251,11 +251,12 @@ namespace SignalIslandUi.ViewModels
 
         private void UpdateSpeedStep()
         {
-            if (IsEnergySaverActive != (IsSpeedStepDisplayEnabled && appModel.TurboData.IsEnergySaverActive))
+            // Energy-saver state is shown only while the SpeedStep display is enabled;
+            // otherwise it is held false.
+            var isEnergySaverActive = IsSpeedStepDisplayEnabled ? appModel.TurboData.IsEnergySaverActive : false;
+            if (IsEnergySaverActive != isEnergySaverActive)
             {
-                // Energy-saver state is shown only while the SpeedStep display is enabled;
-                // otherwise it is held false.
-                IsEnergySaverActive = IsSpeedStepDisplayEnabled ? appModel.TurboData.IsEnergySaverActive : false;
+                IsEnergySaverActive = isEnergySaverActive;
                 NotifyPropertyChanged(x => x.IsEnergySaverActive);
             }
         }
