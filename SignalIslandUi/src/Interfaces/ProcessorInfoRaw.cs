@@ -42,11 +42,7 @@ namespace SignalIslandUi.Interfaces
 
         public short NumThreads { get { return this.numThreads; } }
 
-        /// <summary>
-        /// The property name is spelled SoldAsFrquency while the field is soldAsFrequency; callers
-        /// must use the property name as written.
-        /// </summary>
-        public long SoldAsFrquency { get { return this.soldAsFrequency; } }
+        public long SoldAsFrequency { get { return this.soldAsFrequency; } }
 
         public ProcessorType ProcessorType { get { return this.processorType; } }
 

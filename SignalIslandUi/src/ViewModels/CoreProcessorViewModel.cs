@@ -91,7 +91,7 @@ namespace SignalIslandUi.ViewModels
         isSpeedStepDisplayEnabled = !isSpeedStepDisplayEnabled;
       }
 
-      baseFrequency = ConversionHelper.ChangeUnits(appModel.ProcessorInfo.SoldAsFrquency);
+      baseFrequency = ConversionHelper.ChangeUnits(appModel.ProcessorInfo.SoldAsFrequency);
       Resume();
     }
 
@@ -108,7 +108,7 @@ namespace SignalIslandUi.ViewModels
     {
       var currentFrequency = ConversionHelper.ChangeUnits(appModel.TurboData.CurrentFrequency);
       // The rated frequency is re-read on each update, not cached from startup.
-      baseFrequency = ConversionHelper.ChangeUnits(appModel.ProcessorInfo.SoldAsFrquency);
+      baseFrequency = ConversionHelper.ChangeUnits(appModel.ProcessorInfo.SoldAsFrequency);
       // Frequency notifications fire only on a change; the flag notifications below always fire.
       if (CurrentFrequency != currentFrequency)
       {

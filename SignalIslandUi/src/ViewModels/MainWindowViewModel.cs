@@ -738,9 +738,9 @@ namespace SignalIslandUi.ViewModels
 		{
 			// Exact double comparison. ChangeUnits is deterministic for the same input, so an
 			// unchanged value does not raise a notification.
-			if (this.SoldAsFrequency != ConversionHelper.ChangeUnits(processorInfo.SoldAsFrquency))
+			if (this.SoldAsFrequency != ConversionHelper.ChangeUnits(processorInfo.SoldAsFrequency))
 			{
-				this.SoldAsFrequency = ConversionHelper.ChangeUnits(processorInfo.SoldAsFrquency);
+				this.SoldAsFrequency = ConversionHelper.ChangeUnits(processorInfo.SoldAsFrequency);
 
 				// Signal the front end that this this prop has changed
 				this.NotifyPropertyChanged(x => x.SoldAsFrequency);

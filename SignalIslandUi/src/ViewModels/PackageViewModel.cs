@@ -114,7 +114,7 @@ namespace SignalIslandUi.ViewModels
     {
       // Turbo counts as on at or above the rated frequency, so running exactly at the rating
       // counts.
-      var isTurbo = appModel.ProcessorInfo.SoldAsFrquency <= processorManager.CurrentFrequency;
+      var isTurbo = appModel.ProcessorInfo.SoldAsFrequency <= processorManager.CurrentFrequency;
       var cpuFrequency = processorManager.CurrentFrequency;
       // The flags are masked by the display setting before the compare, so turning the display
       // off clears a flag that was shown.
