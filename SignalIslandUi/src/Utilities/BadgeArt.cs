@@ -6,16 +6,16 @@ using System.Windows.Media;
 namespace SignalIslandUi.Utilities
 {
     /// <summary>
-    /// Path data of the CPU badge ("formattingBinding"); App.xaml gives it a blank placeholder
+    /// Path data of the CPU badge ("badgeArt"); App.xaml gives it a blank placeholder
     /// figure, as the badge art is missing.
     /// </summary>
     public class BadgeArt
     {
-        public string MeanPathData { get; set; }
+        public string PathData { get; set; }
     }
 
     /// <summary>
-    /// Turns path data into the Geometry of a Path ("statisticalConverter").
+    /// Turns path data into the Geometry of a Path ("pathGeometryConverter").
     /// </summary>
     public class PathGeometryConverter : IValueConverter
     {
