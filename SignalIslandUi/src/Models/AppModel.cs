@@ -9,8 +9,6 @@ namespace SignalIslandUi.Models
     using SignalIslandUi.Utilities;
     using SignalIslandCommon;
 
-    #pragma warning disable 168
-
     /// <summary>
     /// Owns one background thread that opens a session on the turbo service, polls it on a timer
     /// and publishes snapshots through change events raised on that thread.
@@ -170,26 +168,25 @@ namespace SignalIslandUi.Models
         private void GetProcessorAttributes()
         {
             double minSpeedStep;
-            uint hybridCPUFreqTechAvailableFlag;
+            uint processorId;
             double curProcSpeed;
             double baseProcFrequency;
             uint maxNumBins;
-            double actualSpeedStep;
             uint maxNumThreads;
-            ushort turboProcFrequency;
-            ushort turboActProcFrequency;
+            ushort supportsTurboBoost;
+            ushort turboBoostEnabled;
             uint actualNumBins;
             double hcFrequency;
             uint actualNumThreads;
             // The service fills a fixed array of 32 entries; currentCachedFreqHistory is used as
             // its valid length.
-            double[] frequencyArray = new double[32];
+            double[] frequencyArray = new double[HARD_CODED_MAX_THREADS_IN_SERVICE];
             uint currentCachedFreqHistory;
 
             bool activeSpeedStep = false;
             this.TurboDataSource.GetTurboBoostData(TurboBoostDataSourceSessionId, out actualNumBins, out actualNumThreads);
-            this.TurboDataSource2.GetProcessorInfo2(out hybridCPUFreqTechAvailableFlag, out curProcSpeed, out baseProcFrequency, out minSpeedStep, out maxNumBins,
-            out hcFrequency, out maxNumThreads, out turboProcFrequency, out turboActProcFrequency);
+            this.TurboDataSource2.GetProcessorInfo2(out processorId, out curProcSpeed, out baseProcFrequency, out minSpeedStep, out maxNumBins,
+            out hcFrequency, out maxNumThreads, out supportsTurboBoost, out turboBoostEnabled);
             this.TurboDataSource.GetProcessorFrequency(TurboBoostDataSourceSessionId, frequencyArray, out currentCachedFreqHistory);
 
             lock (DataLock)
@@ -219,7 +216,7 @@ namespace SignalIslandUi.Models
             Logging.LogInfo("CurFreq: " + maxCacheFrequency + " CurBaseFreq: " + curProcSpeed + " MinSS: " +
                 minSpeedStep + " ActSS: " + activeSpeedStep + " HCF: " + hcFrequency + " EnergySaver: " +
                 isEnergySaverActive + " MaxBins: " + maxNumBins + " ActBins: " + actualNumBins + " TurboPr: " + 
-                turboProcFrequency + " TurboEn: " + turboActProcFrequency);
+                supportsTurboBoost + " TurboEn: " + turboBoostEnabled);
 
             if (IsModelStarting)
             {
@@ -239,11 +236,11 @@ namespace SignalIslandUi.Models
                 bool igpDisabled = false;
                 bool igpEnabled = false;
 
-                // Both igp flags are always false here, and the hybrid flag is passed in two
+                // Both igp flags are always false here, and the processor id is passed in two
                 // positions.
                 ProcessorInfo = new ProcessorInfoRaw(GetProcessorDisplayName(processorType), igpDisabled,
-                    igpEnabled, (long)hybridCPUFreqTechAvailableFlag, (long)hybridCPUFreqTechAvailableFlag, (short)maxNumBins, (short)maxNumThreads, roundedBaseProcFreq,
-                    processorType, turboProcFrequency != 0 ? true : false, turboActProcFrequency != 0 ? true : false, detectedIgpPlatform
+                    igpEnabled, processorId, processorId, (short)maxNumBins, (short)maxNumThreads, roundedBaseProcFreq,
+                    processorType, supportsTurboBoost != 0, turboBoostEnabled != 0, detectedIgpPlatform
                     );
             }
 
@@ -256,16 +253,16 @@ namespace SignalIslandUi.Models
 
         private void GetGraphicsAttributes()
         {
-            uint minFreq;
-            uint maxFreq;
-            uint eff, turbo;
-            uint ecoSupported, turboSupported, batterySupported;
-            TurboDataSource3.GetGraphicsData(out minFreq, out maxFreq, out eff, out turbo, 
-                out ecoSupported, out turboSupported, out batterySupported);
+            uint currentFrequency;
+            uint minFrequency;
+            uint maxFrequency, baseFrequency;
+            uint isDiscreteGraphicsEnabled, isDiscreteGraphicsActive, isMediaEncodingActive;
+            TurboDataSource3.GetGraphicsData(out currentFrequency, out minFrequency, out maxFrequency, out baseFrequency, 
+                out isDiscreteGraphicsEnabled, out isDiscreteGraphicsActive, out isMediaEncodingActive);
 
             // Each nonzero support flag maps to true.
-            GraphicsData = new GraphicsDataRaw((int)minFreq, (int)maxFreq, (int)eff, (int)turbo, (ecoSupported == 0 ? false : true), 
-                (turboSupported == 0 ? false : true), (batterySupported == 0 ? false : true));
+            GraphicsData = new GraphicsDataRaw((int)currentFrequency, (int)minFrequency, (int)maxFrequency, (int)baseFrequency, isDiscreteGraphicsEnabled != 0, 
+                isDiscreteGraphicsActive != 0, isMediaEncodingActive != 0);
         }
 
         /// <summary>
@@ -307,7 +304,7 @@ namespace SignalIslandUi.Models
         /// </summary>
         private void PumpData()
         {
-            Logging.LogInfo("ProxyModel.PumpData() >>>>>");
+            Logging.LogInfo("AppModel.PumpData() >>>>>");
             try
             {
                 TurboBoostService = new TurboComService();             
@@ -330,10 +327,9 @@ namespace SignalIslandUi.Models
                 coalescingTimer.Start(0, Properties.Settings.Default.ServicePollPeriod);
 
                 /* wait until we get told to stop */
-                WaitHandle stoptask = (WaitHandle)this.DataStoppedEvent;
                 // This thread stays blocked here until StopData sets the event, while the timer
                 // does the actual work.
-                stoptask.WaitOne();
+                this.DataStoppedEvent.WaitOne();
             }
             catch (Exception ex)
             {
@@ -350,7 +346,7 @@ namespace SignalIslandUi.Models
                 if (coalescingTimer != null) coalescingTimer.Dispose();
                 if (TurboDataSource != null) TurboDataSource.CloseTurboBoostSession(TurboBoostDataSourceSessionId);
             }
-            Logging.LogInfo("ProxyModel.PumpData() <<<<<");
+            Logging.LogInfo("AppModel.PumpData() <<<<<");
         }
 
         private void coalescingTimer_OnTimer(CoalescingTimer timer)
