@@ -28,7 +28,6 @@ namespace SignalIslandCommon
 
         public static string FormatUI(string formatStr, params object[] args)
         {
-            string.Format(CultureInfo.CurrentCulture, formatStr, args);
             return string.Format(CultureInfo.CurrentCulture, formatStr, args);
         }
 
@@ -142,9 +141,8 @@ namespace SignalIslandCommon
         /// </summary>
         public static object DeserializeObject(string xml, Type itemType)
         {
-            using (StringReader read = new StringReader(xml))
+            using (StringReader reader = new StringReader(xml))
             {
-                StringReader reader = read;
                 XmlSerializer serializer = new XmlSerializer(itemType);
                 return serializer.Deserialize(reader);
             }
