@@ -98,7 +98,7 @@ namespace SignalIslandUi.Views
             }
             catch (Exception e)
             {
-                Logging.LogException(e, "ViewModelBase::Minimize");
+                Logging.LogException(e, "MainWindow::Minimize");
             }
             WindowState = WindowState.Minimized;
         }
@@ -133,10 +133,10 @@ namespace SignalIslandUi.Views
         /// <summary>
         /// Toggle the Turbo indicator icon.
         /// </summary>
-        /// <param name="p"></param>
+        /// <param name="isTurboActive">Whether turbo is active; the icon shows only then, while minimized.</param>
         [SuppressMessage("Microsoft.Security", "CA2122", Justification = "The encoder isn't being exposed outside of this method.")]
         [SuppressMessage("Microsoft.Portability", "CA1903", Justification = "Target is platforms have .NET Framework 3.5 SP1 installed.")]
-        void ToggleTurboOverlay(bool p)
+        void ToggleTurboOverlay(bool isTurboActive)
         {
             var taskbar = TaskbarManager.Instance;
 
@@ -146,7 +146,7 @@ namespace SignalIslandUi.Views
             }
 
             //Check if we even need an icon.
-            if (!p || WindowState.Minimized != this.WindowState)
+            if (!isTurboActive || WindowState.Minimized != this.WindowState)
             {
                 //Remove the overlay icon.
                 try
@@ -349,8 +349,6 @@ namespace SignalIslandUi.Views
 
         IntPtr OnNativeWindowMessage(IntPtr hwnd, int msg, IntPtr wParam, IntPtr lParam, ref bool handled)
         {
-            const uint SC_MINIMIZE = 0xF020, SC_RESTORE = 0xF120;
-
 #if DEBUG
             //Log all messages to handle/
             System.Diagnostics.Debug.WriteLine(String.Format(System.Globalization.CultureInfo.InvariantCulture, "[{0}], wParam = 0x{1:X8}, lParam = 0x{2:X8}", msg, wParam.ToInt64(), lParam.ToInt64()));
@@ -359,12 +357,12 @@ namespace SignalIslandUi.Views
             switch ((uint)msg)
             {
                 case (int)WindowMessages.WM_SYSCOMMAND:
-                    if (wParam.ToInt32() == (int)SC_MINIMIZE)
+                    if (wParam.ToInt32() == (int)WindowMessages.SC_MINIMIZE)
                     {
                         this.Minimize();
                         handled = true;
                     }
-                    else if (wParam.ToInt32() == (int)SC_RESTORE)
+                    else if (wParam.ToInt32() == (int)WindowMessages.SC_RESTORE)
                     {
                         this.Restore();
                         handled = true;
