@@ -656,11 +656,9 @@ namespace SignalIslandUi.ViewModels
 		private string GetProcessorFamilyUrl(ProcessorInfoRaw processor)
 		{
 			// Here is our processor match section done in Linq
-			var cpuLookup = new { Platform = IntelPlatformType.platformNehalem, Type = ProcessorType.i3Processor, ResourceName = "cpui3NhmHomePageUrl" };
-
-			var lookupTableNehalem = new[] 
+			var lookupTable = new[] 
 			{ 
-				cpuLookup,
+				new { Platform = IntelPlatformType.platformNehalem, Type = ProcessorType.i3Processor, ResourceName = "cpui3NhmHomePageUrl" },
 				new { Platform = IntelPlatformType.platformNehalem, Type = ProcessorType.i5Processor, ResourceName = "cpui5NhmHomePageUrl" },
 				new { Platform = IntelPlatformType.platformNehalem, Type = ProcessorType.i7Processor, ResourceName = "cpui7NhmHomePageUrl" },
 				new { Platform = IntelPlatformType.platformNehalem, Type = ProcessorType.i7ExtremeProcessor, ResourceName = "cpui7xNhmHomePageUrl" },
@@ -671,7 +669,7 @@ namespace SignalIslandUi.ViewModels
 			};
 			// SingleOrDefault throws if two rows match. Each platform and type pair must appear at
 			// most once in the table.
-			var cpu = Enumerable.Where(lookupTableNehalem, x => x.Platform == processor.IntelPlatform && x.Type == processor.ProcessorType).SingleOrDefault();
+			var cpu = Enumerable.Where(lookupTable, x => x.Platform == processor.IntelPlatform && x.Type == processor.ProcessorType).SingleOrDefault();
 			var resourceName = (cpu == null ? "cpuUndefinedHomePageUrl" : cpu.ResourceName);
 
 			return (string)Application.Current.FindResource(resourceName);
