@@ -381,7 +381,7 @@ namespace SignalIslandUi.ViewModels
 			// Is Docked View Navigation enabled
 			this.IsDockedViewNavigationEnabled = this.dockedViewManager.Views.Count > 1;
 			// Computed once, so docked views added later do not enable navigation.
-			this.NotifyPropertyChanged(x => this.IsDockedViewNavigationEnabled);
+			this.NotifyPropertyChanged(x => x.IsDockedViewNavigationEnabled);
 
 			// Get the Intel Home URL from the resources.  This will be used by the NavigateTo action for all things Intel
 			this.IntelHomeUrl = (string)Application.Current.FindResource("intelHomePageUrl");

@@ -205,7 +205,7 @@ namespace SignalIslandUi.ViewModels
             if (MinimumFrequency != ConversionHelper.ChangeUnits(frequencyManager.MinimumFrequency))
             {
                 MinimumFrequency = ConversionHelper.ChangeUnits(frequencyManager.MinimumFrequency);
-                NotifyPropertyChanged(x => MinimumFrequency);
+                NotifyPropertyChanged(x => x.MinimumFrequency);
             }
         }
 
@@ -219,7 +219,7 @@ namespace SignalIslandUi.ViewModels
             if (MaximumFrequency != ConversionHelper.ChangeUnits(frequencyManager.MaximumFrequency))
             {
                 MaximumFrequency = ConversionHelper.ChangeUnits(frequencyManager.MaximumFrequency);
-                NotifyPropertyChanged(x => MaximumFrequency);
+                NotifyPropertyChanged(x => x.MaximumFrequency);
             }
         }
 
