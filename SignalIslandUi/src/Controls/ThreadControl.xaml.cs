@@ -125,16 +125,6 @@ namespace SignalIslandUi.Controls
       // for example, 300 with limits of 240 and 240 gives heights of 240 and 60.
       double totalHeight = (double)args.NewValue;
 
-      // Height left for the turbo bar once the non-turbo bar is full.
-      double turboUtilization =
-        Math.Max(0, totalHeight - this.UtilizationHeightLookup[this.NonTurboBar]);
-
-      // Height left for the non-turbo bar once the turbo bar is full.
-      double nonTurboUtilization =
-        Math.Max(0, totalHeight - this.TurboBar.Height);
-
-      // The local turboUtilization and nonTurboUtilization values are never used; the loop below
-      // recalculates each bar's height from the lookup table.
       this.Dispatcher.BeginInvoke(
         (Action)delegate()
         {
