@@ -73,7 +73,7 @@ namespace SignalIslandUi
         // name restores it.
         if (!String.IsNullOrEmpty(uiCulture))
         {
-          thread.CurrentUICulture = CultureInfo.GetCultureInfo(System.Configuration.ConfigurationManager.AppSettings["UICulture"]);
+          thread.CurrentUICulture = CultureInfo.GetCultureInfo(uiCulture);
         }
       }
       catch
@@ -88,7 +88,7 @@ namespace SignalIslandUi
         var culture = System.Configuration.ConfigurationManager.AppSettings["Culture"];
         if (!String.IsNullOrEmpty(culture))
         {
-          thread.CurrentCulture = CultureInfo.GetCultureInfo(System.Configuration.ConfigurationManager.AppSettings["Culture"]);
+          thread.CurrentCulture = CultureInfo.GetCultureInfo(culture);
         }
       }
       catch
