@@ -137,7 +137,7 @@ namespace SignalIslandUi.Models
             if (((ushort)DeviceIdValues.platformIvyBridgeStart <= deviceId) && (deviceId <= (ushort)DeviceIdValues.platformIvyBridgeEnd)) return IntelPlatformType.platformIvyBridge;
 
             // Single IDs not covered by a range. Anything unmatched stays unknownPlatform.
-            switch ((ushort)deviceId) // Intel
+            switch (deviceId) // Intel
             {
                 case ((ushort)DeviceIdValues.platformNhmTylesburg):
                 case ((ushort)DeviceIdValues.platformNhmArrandale):
