@@ -46,7 +46,7 @@ namespace SignalIslandUi.Utilities
     /// <summary>
     /// Indicates whether or not we're using a coalescing timer.
     /// </summary>
-    public bool IsCoalescingtimer { get; set; }
+    public bool IsCoalescingTimer { get; set; }
 
     /// <summary>
     /// Represents a periodic waitable timer event.
@@ -84,12 +84,12 @@ namespace SignalIslandUi.Utilities
           throw new Win32Exception(Marshal.GetLastWin32Error(), "SetWaitableTimerEx failed.");
         }
 
-        this.IsCoalescingtimer = true;
+        this.IsCoalescingTimer = true;
       }
       catch (EntryPointNotFoundException)
       {
         // Older operating systems lack the coalescing timer; fall back to a plain one.
-        this.IsCoalescingtimer = false;
+        this.IsCoalescingTimer = false;
         if (!NativeMethods.SetWaitableTimer(
           this._hTimer,
           ref dueTime,
