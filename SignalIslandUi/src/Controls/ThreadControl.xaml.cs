@@ -288,7 +288,7 @@ namespace SignalIslandUi.Controls
       IFrequencyManager frequencyManager = this.viewModel.FrequencyManager;
       double speedStepInGhz =
         ConversionHelper.ChangeUnits(
-          (double)frequencyManager.CurrentFrequency,
+          frequencyManager.CurrentFrequency,
           DisplayTypeEnumeration.GHz);
       // Each portion is its bar's maximum height scaled by a utilization fraction from the view
       // model; in the turbo-only layout the non-turbo maximum is 0, so that term adds nothing.

@@ -11,15 +11,15 @@ namespace SignalIslandUi.Utilities
 
         public static double ChangeUnits(long mhz)
         {
-            return ChangeUnits((double)mhz, DisplayTypeEnumeration.GHz);
+            return ChangeUnits(mhz, DisplayTypeEnumeration.GHz);
         }
 
         /// <summary>
         /// Only GHz and MHz are handled; any other unit throws UnsupportedFormatException.
         /// </summary>
-        public static double ChangeUnits(double mhz, DisplayTypeEnumeration unitType)
+        public static double ChangeUnits(double frequency, DisplayTypeEnumeration unitType)
         {
-            double speed = mhz;
+            double speed = frequency;
             switch (unitType)
             {
                 case DisplayTypeEnumeration.GHz:
